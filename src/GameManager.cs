@@ -36,9 +36,10 @@ public class GameManager : MonoBehaviour
     {
         foreach (Collider collider in Physics.OverlapSphere(position, radius, mask))
         {
-            if (collider.attachedRigidbody != null)
+            Rigidbody body = collider.attachedRigidbody;
+            if (body != null)
             {
-                collider.attachedRigidbody.AddExplosionForce(force, position, radius);
+                body.AddExplosionForce(force, position, radius);
             }
         }
     }

@@ -176,9 +176,10 @@ namespace UnityEngine
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
             Vector3 away = transform.position - explosionPosition;
-            if (away.magnitude <= explosionRadius)
+            float distance = away.magnitude;
+            if (distance <= explosionRadius)
             {
-                velocity += away.normalized * (explosionForce * (1 - away.magnitude / explosionRadius));
+                velocity += away.normalized * (explosionForce * (1 - distance / explosionRadius));
             }
         }
     }
