@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 using DG.Tweening;
@@ -37,6 +38,7 @@ public class GeneralManager : MonoBehaviour
 		{
             Debug.Log("<color=#ff8800>Removing extra GM</color>");
 			Destroy(gameObject);
+			return;
 		}
 
         DontDestroyOnLoad(gameObject);
@@ -422,7 +424,7 @@ public class GeneralManager : MonoBehaviour
 			currentVehicleIndex = cars.Count-1;
 		}
 
-        if (isUnlocked(getCurrentCarName()) == false)
+        if (isUnlocked(getCurrentCarName()) == true)
         {
             Save();
         }
@@ -788,8 +790,26 @@ public class GeneralManager : MonoBehaviour
 
 			BinaryFormatter bf = new BinaryFormatter();
 			FileStream file = File.Open(Application.persistentDataPath + "/carInfo.dat", FileMode.Open);
-			SaveData saveData = (SaveData)bf.Deserialize(file);
-			file.Close();
+			SaveData saveData = null;
+			try
+			{
+				saveData = (SaveData)bf.Deserialize(file);
+			}
+			catch (SerializationException)
+			{
+				MyDebug.Log("Saved file can't be read, creating new.");
+			}
+			finally
+			{
+				file.Close();
+			}
+
+			if (saveData == null)
+			{
+				this.CreateCarDataDictionary();
+				this.Save();
+				return;
+			}
             
 			cars = saveData.cars;
 			currentVehicleIndex = saveData.index;

@@ -69,6 +69,12 @@ public class GeneralManagerTests : SceneTest
         Assert.Equal(0, loaded.getCurrentCarIndex());
         Assert.True(File.Exists(file));
 
+        File.WriteAllText(file, "not a save");
+        GeneralManager.Instance = null;
+        GeneralManager restarted = StartGeneralManager();
+        Assert.Contains("Saved file can't be read, creating new.", log.ToString());
+        Assert.False(restarted.isUnlocked("肌肉"));
+
         GeneralManager.Instance = null;
         Engine.Spawn<GeneralManager>("GeneralManager", g => g.deleteSavedata = true);
         Assert.False(PlayerPrefs.HasKey("MySaves"));
