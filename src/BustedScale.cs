@@ -11,8 +11,7 @@ public class BustedScale : MonoBehaviour
     void Awake()
     {
         origScale = myTransform.localScale;
-        float tmpFloat = origScale.x * this.landscapeScale;
-        this.altScale = Vector3.one * tmpFloat;
+        this.altScale = Vector3.one * (origScale.x * this.landscapeScale);
         this.UpdateScale();
     }
 
