@@ -712,19 +712,19 @@ public class GeneralManager : MonoBehaviour
 
 	public bool isUnlocked(string carName)
 	{
-		bool missing = false;
+		bool found = false;
 		bool unlocked = false;
 
 		foreach (string key in cars.Keys)
 		{
 			if(key == carName)
 			{
-				missing = true;
+				found = true;
 				unlocked = cars[key].unlocked;
 			}
 		}
 
-		if(missing == false)
+		if(found == false)
 		{
 			MyDebug.Log("CAR MISSING FROM DICTIONARY: " + carName);
 		}
