@@ -767,8 +767,7 @@ public class GeneralManager : MonoBehaviour
     public void LoadFromPrefs() {
 		if (PlayerPrefs.HasKey("MySaves") && PlayerPrefs.GetString("MySaves").Length > 1)
 		{
-			var tmpSaveData = new SaveData();
-            tmpSaveData = PlayerPrefsSerializer.Load<SaveData>("MySaves");
+			var tmpSaveData = PlayerPrefsSerializer.Load<SaveData>("MySaves");
 
             BinaryFormatter bf = new BinaryFormatter();
 			FileStream file = File.Create(Application.persistentDataPath + "/carInfo.dat");
