@@ -482,17 +482,17 @@ public class GeneralManager : MonoBehaviour
 
 	public string getCurrentCarSpecs()
 	{
-		string myCar = string.Empty;
+		string specs = string.Empty;
 
 		foreach (string key in cars.Keys)
 		{
 			if (cars[key].index == currentVehicleIndex)
 			{
-                myCar = cars[key].Specs();
+                specs = cars[key].Specs();
 			}
 		}
 
-		return myCar;
+		return specs;
 	}
 
     void CreateCarDataDictionary()
